@@ -343,6 +343,7 @@ namespace Discord_跑馬燈
             // 
             // Timer1
             // 
+            this.Timer1.Interval = 2000;
             this.Timer1.Tick += new EventHandler(this.Timer1_Tick);
             // 
             // Timer_Connection

@@ -124,16 +124,15 @@ namespace Discord_跑馬燈
         }
 
         /// <summary>
-        /// Runs as async void, so the form can finish closing before the awaits return. Settings
-        /// are still saved after the logout attempt in either case.
+        /// Runs as async void, so the form can finish closing before the awaits return; the
+        /// settings are saved before the logout for that reason.
         /// </summary>
         private async void Form1_Closing(object sender, CancelEventArgs e)
         {
             // 保存
-            if (ListView1.Items.Count != 0)
             {
                 // Items are copied in their current on-screen order, so reordering in the list is
-                // what gets saved. An empty list leaves the earlier saved list unchanged.
+                // what gets saved, and an empty list is saved empty.
                 StringCollection a = new StringCollection();
                 int loopTo = ListView1.Items.Count - 1;
                 for (int i = 0; i <= loopTo; i++)
@@ -145,6 +144,8 @@ namespace Discord_跑馬燈
 
             MySettingsProperty.Settings.AutoStart = CheckBox1.Checked;
 
+            MySettingsProperty.Settings.Save();
+
             // 登出
             try
             {
@@ -155,8 +156,6 @@ namespace Discord_跑馬燈
             {
 
             }
-
-            MySettingsProperty.Settings.Save();
         }
 
         private void frmMain_Resize(object sender, EventArgs e)
@@ -470,8 +469,10 @@ namespace Discord_跑馬燈
                 return;
 
 
-            // N can point past the end if items were removed since the last tick, in which case
-            // the indexer throws.
+            // N can point past the end if items were removed since the last tick; the marquee then
+            // starts again from the first entry.
+            if (Convert.ToInt32(N) >= ListView1.Items.Count)
+                N = 0;
             TTTT =  ListView1.Items[System.Convert.ToInt32(N)].SubItems[1].Text;
 
             BackgroundWorker1.RunWorkerAsync();
@@ -486,7 +487,7 @@ namespace Discord_跑馬燈
         {
             UpdateTimer1(false);
 
-            int xx = DateTime.Now.Second;
+            DateTime xx = DateTime.Now;
 
             if (TTTT != "")
             {
@@ -494,18 +495,16 @@ namespace Discord_跑馬燈
 
                 try
                 {
-                    // ModifyAsync is not awaited, so the catch only sees synchronous errors and
-                    // the time measured covers only the call being issued.
-                    Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = TTTT);
+                    // Waited for, so the catch sees its errors and the time covers the whole change.
+                    Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = TTTT).Wait();
                 }
                 catch (Exception ex)
                 {
 
                 }
 
-                // This is the difference in the seconds field only. It goes negative across a
-                // minute boundary, for example from 59 to 1 gives -58.
-                UpdateBgWork(DateTime.Now.Second - xx);
+                // The whole seconds that the change took.
+                UpdateBgWork((int)(DateTime.Now - xx).TotalSeconds);
                
 
 
