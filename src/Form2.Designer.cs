@@ -36,9 +36,11 @@ namespace Discord_跑馬燈
             // 
             // ListBox1
             // 
+            this.ListBox1.BackColor = System.Drawing.Color.White;
             this.ListBox1.DisplayMember = "Name";
             this.ListBox1.ValueMember = "Id";
             this.ListBox1.Font = new Font("微軟正黑體", 12f);
+            this.ListBox1.ForeColor = System.Drawing.Color.Black;
             this.ListBox1.Location = new Point(12, 12);
             this.ListBox1.Name = "ListBox1";
             this.ListBox1.Size = new Size(260, 184);

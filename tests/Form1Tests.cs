@@ -42,6 +42,8 @@ namespace Tests
         {
             if (form != null && !form.IsDisposed) form.Close();
             Application.DoEvents();
+            // Mono's NotifyIcon doesn't join the form's container, so the form's Dispose leaves it.
+            form?.NotifyIcon1.Dispose();
             form?.Dispose();
             server?.Dispose();
             Environment.SetEnvironmentVariable("DISCORD_URL", null);
