@@ -55,17 +55,33 @@ namespace Discord_跑馬燈
         {
             if (Start)
             {
-                ReNKName();
+                try
+                {
+                    await ReNKName();
+                }
+                catch (Exception ex)
+                {
+
+                }
                 await Module1.discord.LogoutAsync();
                 await Module1.discord.StopAsync();
             }
             else
             {
                 // Stays disabled until Timer_Connection_Tick sees a connected or failed state and
-                // enables it again.
+                // enables it again, or until the login fails here.
                 Button4.Enabled = false;
-                await Module1.discord.LoginAsync(TokenType.Bot, MySettingsProperty.Settings.Token);
-                await Module1.discord.StartAsync();
+                try
+                {
+                    await Module1.discord.LoginAsync(TokenType.Bot, MySettingsProperty.Settings.Token);
+                    await Module1.discord.StartAsync();
+                }
+                catch (Exception ex)
+                {
+                    Button4.Text = "無法連接";
+                    Button4.Enabled = true;
+                    return;
+                }
             }
 
             Start = !Start;
@@ -205,13 +221,13 @@ namespace Discord_跑馬燈
                 MyProject.Forms.Form2.ShowDialog();
             else
             {
-                Guild = (long)Module1.discord.Guilds.ElementAtOrDefault(0).Id;
+                Guild = (long)(Module1.discord.Guilds.ElementAtOrDefault(0)?.Id ?? 0);
             }
 
-            Button6.Text = Module1.discord.GetGuild((ulong)Guild).Name;
+            Button6.Text = Module1.discord.GetGuild((ulong)Guild)?.Name;
             // The nickname found at startup is kept so that stopping can put it back through
             // ReNKName.
-            nickNAME = Module1.discord.GetGuild((ulong)Guild).CurrentUser.Nickname;
+            nickNAME = Module1.discord.GetGuild((ulong)Guild)?.CurrentUser.Nickname;
         
         }
 
@@ -229,9 +245,9 @@ namespace Discord_跑馬燈
             }
         }
 
-        public void ReNKName()
+        public Task ReNKName()
         {
-            Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = nickNAME);
+            return Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = nickNAME);
         }
 
         private Task Disconnected()
@@ -337,7 +353,14 @@ namespace Discord_跑馬燈
                     g.FillEllipse(Brushpc, 0, 0, 63, 63);
                     // Draws the first character of the name as a placeholder avatar. This assumes
                     // Nickname is not empty, since First() throws on an empty string.
-                    g.DrawString(Nickname.First().ToString(), new Font(Font.FontFamily, 24, FontStyle.Bold), Brushes.White, new RectangleF(0f, 0f, PictureBox_BotIcon.Width,PictureBox_BotIcon.Height), SF);
+                    using (Font font = new Font(Font.FontFamily, 24, FontStyle.Bold))
+                        g.DrawString(Nickname.First().ToString(), font, Brushes.White, new RectangleF(0f, 0f, PictureBox_BotIcon.Width,PictureBox_BotIcon.Height), SF);
+
+                    g.Dispose();
+                    Brush.Dispose();
+                    SF.Dispose();
+                    PenBordpc.Dispose();
+                    Brushpc.Dispose();
 
 
                     PictureBox_BotIcon.Image = pic;
@@ -368,7 +391,8 @@ namespace Discord_跑馬燈
                         {
                             // The image is copied into a new Bitmap because Image.FromStream needs
                             // its stream kept open, and the stream is disposed here.
-                            functionReturnValue = new Bitmap(Image.FromStream(stream));
+                            using (Image image = Image.FromStream(stream))
+                                functionReturnValue = new Bitmap(image);
                         }
                     }
                 }
@@ -511,7 +535,7 @@ namespace Discord_跑馬燈
 
                 // Wraps to 0 after the last item, so the list cycles. An empty text is skipped
                 // without advancing N, so the rotation stays on that item.
-                if (ListView1.Items.Count - 1 == Convert.ToInt32(N))
+                if ((int)this.Invoke(new Func<int>(() => ListView1.Items.Count)) - 1 == Convert.ToInt32(N))
                     N = 0;
                 else
                     N = Convert.ToInt32(N) + 1;

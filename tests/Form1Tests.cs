@@ -142,6 +142,14 @@ namespace Tests
             server = new StandIn("--bot", "Marquee#4821", "--guild", "Home=Start Nick");
             Saved(Token, 2, false, "One", "Two", "Three");
             Form1 f = Open();
+
+            // A refused token gives the button back.
+            MySettingsProperty.Settings.Token = "wrong";
+            f.Button4.PerformClick();
+            Pump(() => f.Button4.Enabled);
+            Assert.Equal("無法連接", f.Button4.Text);
+
+            MySettingsProperty.Settings.Token = Token;
             f.Button4.PerformClick();
             Pump(() => f.Button4.Text == "停止");
             Assert.Equal(Color.FromArgb(0, 195, 0), f.Button4.BackColor);
@@ -215,6 +223,18 @@ namespace Tests
             f.Button4.PerformClick();
             Pump(() => server.Changes("Second").LastOrDefault() == "");
             Assert.Empty(server.Changes("First"));
+        }
+
+        [Fact]
+        public void Bot_InNoServer_StartsAndStops()
+        {
+            server = new StandIn("--bot", "Marquee#4821");
+            Saved(Token, 2, false, "One");
+            Form1 f = Open();
+            f.Button4.PerformClick();
+            Pump(() => f.Button4.Text == "停止" && f.Timer1.Enabled);
+            f.Button4.PerformClick();
+            Pump(() => f.Button4.Text == "啟動");
         }
 
         [Fact]

@@ -85,6 +85,7 @@ namespace Discord.WebSocket
         private string token;
         private ClientWebSocket socket;
         private CancellationTokenSource stopping;
+        private CancellationTokenSource session = new CancellationTokenSource();
 
         public DiscordSocketClient(DiscordSocketConfig config)
         {
@@ -136,9 +137,12 @@ namespace Discord.WebSocket
             }
         }
 
+        /// <summary>Ends the session: requests still under way are cancelled.</summary>
         public Task LogoutAsync()
         {
             token = null;
+            session.Cancel();
+            session = new CancellationTokenSource();
             LoginState = LoginState.LoggedOut;
             return Task.CompletedTask;
         }
@@ -294,17 +298,18 @@ namespace Discord.WebSocket
         }
 
         /// <summary>
-        /// Sends a REST request with the bot's token, read when it is called; the task faults on an
-        /// answer that isn't 2xx.
+        /// Sends a REST request with the bot's token and session, read when it is called; the task
+        /// faults on an answer that isn't 2xx, or is cancelled by a logout.
         /// </summary>
         internal async Task<JObject> RestAsync(HttpMethod method, string path, JObject body)
         {
             if (token == null) throw new InvalidOperationException("The client is not logged in.");
+            CancellationToken cancel = session.Token;
             var request = new HttpRequestMessage(method, api + path);
             request.Headers.TryAddWithoutValidation("Authorization", "Bot " + token);
             if (body != null)
                 request.Content = new StringContent(body.ToString(), Encoding.UTF8, "application/json");
-            using (HttpResponseMessage response = await Http.SendAsync(request))
+            using (HttpResponseMessage response = await Http.SendAsync(request, cancel))
             {
                 string text = await response.Content.ReadAsStringAsync();
                 if (!response.IsSuccessStatusCode)
