@@ -36,14 +36,14 @@ namespace Discord_跑馬燈
         public Form1()
         {
             Load += this.Form1_Load;
-            Resize += this.frmMain_Resize;
+            Resize += this.Form1_Resize;
             Closing += this.Form1_Closing;
             InitializeComponent();
         }
 
         public long Guild;
-        string nickNAME = "'";
-        bool Start = false;
+        string originalNickname = "'";
+        bool started = false;
 
         delegate void Button4CallBack(string Text);
 
@@ -53,11 +53,11 @@ namespace Discord_跑馬燈
         /// </summary>
         private async void Button4_Click(object sender, EventArgs e)
         {
-            if (Start)
+            if (started)
             {
                 try
                 {
-                    await ReNKName();
+                    await RestoreNickname();
                 }
                 catch (Exception ex)
                 {
@@ -84,10 +84,10 @@ namespace Discord_跑馬燈
                 }
             }
 
-            Start = !Start;
+            started = !started;
             // The connection poller only runs while started; it switches itself off once
             // connected.
-            Timer_Connection.Enabled = Start;
+            Timer_Connection.Enabled = started;
             Button6.Enabled = false;
         }
 
@@ -101,7 +101,7 @@ namespace Discord_跑馬燈
                 MessageCacheSize = 500
             });
 
-            Module1.discord.Ready += Rady;
+            Module1.discord.Ready += Ready;
 
             // The exception is dropped; the UI is only reset to its logged-out look.
             Module1.discord.Disconnected += exception => Disconnected();
@@ -111,10 +111,10 @@ namespace Discord_跑馬燈
 
             if (MySettingsProperty.Settings.List != null)
             {
-                foreach (string Text in MySettingsProperty.Settings.List)
+                foreach (string nickname in MySettingsProperty.Settings.List)
                 {
                     ListViewItem Item = new ListViewItem() { Text = (ListView1.Items.Count + 1).ToString() };
-                    Item.SubItems.Add(Text);
+                    Item.SubItems.Add(nickname);
                     ListView1.Items.Add(Item);
                 }
             }
@@ -134,8 +134,8 @@ namespace Discord_跑馬燈
             }
 
             CheckBox1.Checked = MySettingsProperty.Settings.AutoStart;
-            // Auto-start reuses the button handler, so Start and the timers go through the same
-            // path as a click.
+            // Auto-start reuses the button handler, so the started flag and the timers go through
+            // the same path as a click.
             if (CheckBox1.Checked) Button4_Click(Button4, e);
         }
 
@@ -149,11 +149,11 @@ namespace Discord_跑馬燈
             {
                 // Items are copied in their current on-screen order, so reordering in the list is
                 // what gets saved, and an empty list is saved empty.
-                StringCollection a = new StringCollection();
+                StringCollection list = new StringCollection();
                 int loopTo = ListView1.Items.Count - 1;
                 for (int i = 0; i <= loopTo; i++)
-                    a.Add(ListView1.Items[i].SubItems[1].Text);
-                MySettingsProperty.Settings.List = a;
+                    list.Add(ListView1.Items[i].SubItems[1].Text);
+                MySettingsProperty.Settings.List = list;
             }
 
             MySettingsProperty.Settings.sec = Convert.ToInt32(NumericUpDown1.Value);
@@ -174,7 +174,7 @@ namespace Discord_跑馬燈
             }
         }
 
-        private void frmMain_Resize(object sender, EventArgs e)
+        private void Form1_Resize(object sender, EventArgs e)
         {
             if (WindowState == FormWindowState.Minimized)
             {
@@ -200,7 +200,7 @@ namespace Discord_跑馬燈
         /// Ready handler. It reads the current user first, then marshals the guild pick onto the UI
         /// thread, where Timer1 is started only after a guild is set.
         /// </summary>
-        private Task Rady()
+        private Task Ready()
         {
             var currentUser = Module1.discord.CurrentUser;
             UpdateUserStatus(currentUser.Username, currentUser.Discriminator, currentUser.GetAvatarUrl());
@@ -226,8 +226,8 @@ namespace Discord_跑馬燈
 
             Button6.Text = Module1.discord.GetGuild((ulong)Guild)?.Name;
             // The nickname found at startup is kept so that stopping can put it back through
-            // ReNKName.
-            nickNAME = Module1.discord.GetGuild((ulong)Guild)?.CurrentUser.Nickname;
+            // RestoreNickname.
+            originalNickname = Module1.discord.GetGuild((ulong)Guild)?.CurrentUser.Nickname;
         
         }
 
@@ -245,9 +245,9 @@ namespace Discord_跑馬燈
             }
         }
 
-        public Task ReNKName()
+        public Task RestoreNickname()
         {
-            return Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = nickNAME);
+            return Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = originalNickname);
         }
 
         private Task Disconnected()
@@ -279,13 +279,13 @@ namespace Discord_跑馬燈
         /// </summary>
         private void Timer_Connection_Tick(object sender, EventArgs e)
         {
-            ConnectionState state = Module1.discord.ConnectionState;
-            LoginState state2 = Module1.discord.LoginState;
+            ConnectionState connectionState = Module1.discord.ConnectionState;
+            LoginState loginState = Module1.discord.LoginState;
 
             // 連線狀態
-            if (state == ConnectionState.Connecting | state2 == LoginState.LoggingIn)
+            if (connectionState == ConnectionState.Connecting | loginState == LoginState.LoggingIn)
                 Button4.BackColor = Color.FromArgb(215, 172, 106);
-            else if (state == ConnectionState.Disconnected & state2 == LoginState.LoggedOut)
+            else if (connectionState == ConnectionState.Disconnected & loginState == LoginState.LoggedOut)
             {
                 Button4.Text = "無法連接";
                 Button4.Enabled = true;
@@ -299,7 +299,7 @@ namespace Discord_跑馬燈
 
                 }
             }
-            else if (state == ConnectionState.Connected & state2 == LoginState.LoggedIn)
+            else if (connectionState == ConnectionState.Connected & loginState == LoginState.LoggedIn)
             {
                 Button4.Text = "停止";
                 Button4.Enabled = true;
@@ -309,9 +309,9 @@ namespace Discord_跑馬燈
 
 
             // Custom 狀態
-            if (state == ConnectionState.Connecting)
+            if (connectionState == ConnectionState.Connecting)
                 Button4.Text = "連線中";
-            else if (state2 == LoginState.LoggingIn)
+            else if (loginState == LoginState.LoggingIn)
                 Button4.Text = "登入中";
         }
 
@@ -321,19 +321,19 @@ namespace Discord_跑馬燈
         }
 
 
-        delegate void UserStatusCallBack(string Nickname, string hashtag, string IconURL);
+        delegate void UserStatusCallBack(string Username, string hashtag, string IconURL);
 
-        private void UpdateUserStatus(string Nickname, string hashtag, string IconURL)
+        private void UpdateUserStatus(string Username, string hashtag, string IconURL)
         {
             if (this.InvokeRequired)
             {
                 UserStatusCallBack d = new UserStatusCallBack(UpdateUserStatus);
 
-                this.Invoke(d, new object[] { Nickname, hashtag, IconURL });
+                this.Invoke(d, new object[] { Username, hashtag, IconURL });
             }
             else
             {
-                LabelName.Text = Nickname;
+                LabelName.Text = Username;
                 LabelHashtag.Text = "#" + hashtag;
 
                 if (IconURL == null)
@@ -342,25 +342,25 @@ namespace Discord_跑馬燈
                     var g = Graphics.FromImage(pic);
 
                     SolidBrush Brush = new SolidBrush(Color.White);
-                    StringFormat SF = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+                    StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
 
-                    Pen PenBordpc = new Pen(Color.FromArgb(43, 44, 49));
-                    SolidBrush Brushpc = new SolidBrush(Color.FromArgb(43, 44, 49));
+                    Pen borderPen = new Pen(Color.FromArgb(43, 44, 49));
+                    SolidBrush fillBrush = new SolidBrush(Color.FromArgb(43, 44, 49));
 
                     // The 63 px ellipse fits inside the 64 px box so that the outline is not
                     // clipped.
-                    g.DrawEllipse(PenBordpc, 0, 0, 63, 63);
-                    g.FillEllipse(Brushpc, 0, 0, 63, 63);
+                    g.DrawEllipse(borderPen, 0, 0, 63, 63);
+                    g.FillEllipse(fillBrush, 0, 0, 63, 63);
                     // Draws the first character of the name as a placeholder avatar. This assumes
-                    // Nickname is not empty, since First() throws on an empty string.
+                    // Username is not empty, since First() throws on an empty string.
                     using (Font font = new Font(Font.FontFamily, 24, FontStyle.Bold))
-                        g.DrawString(Nickname.First().ToString(), font, Brushes.White, new RectangleF(0f, 0f, PictureBox_BotIcon.Width,PictureBox_BotIcon.Height), SF);
+                        g.DrawString(Username.First().ToString(), font, Brushes.White, new RectangleF(0f, 0f, PictureBox_BotIcon.Width,PictureBox_BotIcon.Height), format);
 
                     g.Dispose();
                     Brush.Dispose();
-                    SF.Dispose();
-                    PenBordpc.Dispose();
-                    Brushpc.Dispose();
+                    format.Dispose();
+                    borderPen.Dispose();
+                    fillBrush.Dispose();
 
 
                     PictureBox_BotIcon.Image = pic;
@@ -378,7 +378,7 @@ namespace Discord_跑馬燈
         /// </summary>
         public Image GetImageFromURL(string url)
         {
-            Image functionReturnValue = null;
+            Image result = null;
 
             try
             {
@@ -392,7 +392,7 @@ namespace Discord_跑馬燈
                             // The image is copied into a new Bitmap because Image.FromStream needs
                             // its stream kept open, and the stream is disposed here.
                             using (Image image = Image.FromStream(stream))
-                                functionReturnValue = new Bitmap(image);
+                                result = new Bitmap(image);
                         }
                     }
                 }
@@ -402,7 +402,7 @@ namespace Discord_跑馬燈
                 MessageBox.Show(string.Format("An error occurred:{0}{0}{1}", Constants.vbCrLf, ex.Message), "Exception Thrown", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
-            return functionReturnValue;
+            return result;
         }
 
         private void Button3_Click(object sender, EventArgs e)
@@ -480,8 +480,8 @@ namespace Discord_跑馬燈
         {
         }
 
-        string TTTT;
-        object N = 0;
+        string nextNickname;
+        int nameIndex = 0;
         /// <summary>
         /// Skips the tick while the previous change is still running, or when the list is empty.
         /// The text is read here on the UI thread because DoWork must not touch ListView1 directly.
@@ -493,11 +493,11 @@ namespace Discord_跑馬燈
                 return;
 
 
-            // N can point past the end if items were removed since the last tick; the marquee then
-            // starts again from the first entry.
-            if (Convert.ToInt32(N) >= ListView1.Items.Count)
-                N = 0;
-            TTTT =  ListView1.Items[System.Convert.ToInt32(N)].SubItems[1].Text;
+            // nameIndex can point past the end if items were removed since the last tick; the
+            // marquee then starts again from the first entry.
+            if (nameIndex >= ListView1.Items.Count)
+                nameIndex = 0;
+            nextNickname =  ListView1.Items[nameIndex].SubItems[1].Text;
 
             BackgroundWorker1.RunWorkerAsync();
         }
@@ -511,16 +511,16 @@ namespace Discord_跑馬燈
         {
             UpdateTimer1(false);
 
-            DateTime xx = DateTime.Now;
+            DateTime startTime = DateTime.Now;
 
-            if (TTTT != "")
+            if (nextNickname != "")
             {
 
 
                 try
                 {
                     // Waited for, so the catch sees its errors and the time covers the whole change.
-                    Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = TTTT).Wait();
+                    Module1.discord.GetGuild((ulong)Guild).CurrentUser.ModifyAsync(x => x.Nickname = nextNickname).Wait();
                 }
                 catch (Exception ex)
                 {
@@ -528,17 +528,17 @@ namespace Discord_跑馬燈
                 }
 
                 // The whole seconds that the change took.
-                UpdateBgWork((int)(DateTime.Now - xx).TotalSeconds);
+                UpdateBgWork((int)(DateTime.Now - startTime).TotalSeconds);
                
 
 
 
                 // Wraps to 0 after the last item, so the list cycles. An empty text is skipped
-                // without advancing N, so the rotation stays on that item.
-                if ((int)this.Invoke(new Func<int>(() => ListView1.Items.Count)) - 1 == Convert.ToInt32(N))
-                    N = 0;
+                // without advancing nameIndex, so the rotation stays on that item.
+                if ((int)this.Invoke(new Func<int>(() => ListView1.Items.Count)) - 1 == nameIndex)
+                    nameIndex = 0;
                 else
-                    N = Convert.ToInt32(N) + 1;
+                    nameIndex = nameIndex + 1;
 
 
             }
@@ -560,17 +560,17 @@ namespace Discord_跑馬燈
             }
         }
 
-        delegate void BgWorkCallBack(int T);
-        private void UpdateBgWork(int T)
+        delegate void BgWorkCallBack(int seconds);
+        private void UpdateBgWork(int seconds)
         {
             if (this.InvokeRequired)
             {
                 BgWorkCallBack d = new BgWorkCallBack(UpdateBgWork);
-                this.Invoke(d, new object[] { T });
+                this.Invoke(d, new object[] { seconds });
             }
             else
             {
-                Label3.Text = "耗時 : " + T + " 秒";
+                Label3.Text = "耗時 : " + seconds + " 秒";
             }
         }
     }
