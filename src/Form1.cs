@@ -7,18 +7,14 @@ namespace Discord_跑馬燈
     using Microsoft.VisualBasic.CompilerServices;
 
     using System;
-    using System.CodeDom.Compiler;
     using System.Collections.Specialized;
     using System.ComponentModel;
     using System.Drawing;
     using System.IO;
     using System.Linq;
     using System.Net;
-    using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using System.Windows.Forms;
-
-    using static Microsoft.VisualBasic.Conversion;
 
     using Discord_跑馬燈.My;
 
@@ -130,7 +126,7 @@ namespace Discord_跑馬燈
             }
             catch (Exception ex)
             {
-                NumericUpDown1.Value = 2;
+                NumericUpDown1.Value = NumericUpDown1.Minimum;
             }
 
             CheckBox1.Checked = MySettingsProperty.Settings.AutoStart;
@@ -283,9 +279,9 @@ namespace Discord_跑馬燈
             LoginState loginState = Module1.discord.LoginState;
 
             // 連線狀態
-            if (connectionState == ConnectionState.Connecting | loginState == LoginState.LoggingIn)
+            if (connectionState == ConnectionState.Connecting || loginState == LoginState.LoggingIn)
                 Button4.BackColor = Color.FromArgb(215, 172, 106);
-            else if (connectionState == ConnectionState.Disconnected & loginState == LoginState.LoggedOut)
+            else if (connectionState == ConnectionState.Disconnected && loginState == LoginState.LoggedOut)
             {
                 Button4.Text = "無法連接";
                 Button4.Enabled = true;
@@ -299,7 +295,7 @@ namespace Discord_跑馬燈
 
                 }
             }
-            else if (connectionState == ConnectionState.Connected & loginState == LoginState.LoggedIn)
+            else if (connectionState == ConnectionState.Connected && loginState == LoginState.LoggedIn)
             {
                 Button4.Text = "停止";
                 Button4.Enabled = true;
@@ -341,7 +337,6 @@ namespace Discord_跑馬燈
                     var pic = new Bitmap(PictureBox_BotIcon.Width, PictureBox_BotIcon.Height);
                     var g = Graphics.FromImage(pic);
 
-                    SolidBrush Brush = new SolidBrush(Color.White);
                     StringFormat format = new StringFormat() { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
 
                     Pen borderPen = new Pen(Color.FromArgb(43, 44, 49));
@@ -357,7 +352,6 @@ namespace Discord_跑馬燈
                         g.DrawString(Username.First().ToString(), font, Brushes.White, new RectangleF(0f, 0f, PictureBox_BotIcon.Width,PictureBox_BotIcon.Height), format);
 
                     g.Dispose();
-                    Brush.Dispose();
                     format.Dispose();
                     borderPen.Dispose();
                     fillBrush.Dispose();
@@ -489,7 +483,7 @@ namespace Discord_跑馬燈
         private void Timer1_Tick(object sender, EventArgs e)
         {
 
-            if (BackgroundWorker1.IsBusy | (ListView1.Items.Count == 0))
+            if (BackgroundWorker1.IsBusy || (ListView1.Items.Count == 0))
                 return;
 
 
@@ -497,7 +491,7 @@ namespace Discord_跑馬燈
             // marquee then starts again from the first entry.
             if (nameIndex >= ListView1.Items.Count)
                 nameIndex = 0;
-            nextNickname =  ListView1.Items[nameIndex].SubItems[1].Text;
+            nextNickname = ListView1.Items[nameIndex].SubItems[1].Text;
 
             BackgroundWorker1.RunWorkerAsync();
         }
